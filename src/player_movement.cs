@@ -23,7 +23,7 @@ public class player_movement : MonoBehaviour
 
 		if(Input.GetButtonDown("Kick"))
 		{
-			// The axis value is passed on, but kick strength only depends on the player's
+			// The Kick axis value scales the kick force, which comes from the player's
 			// velocity.
 			this.gameObject.SendMessage("kick", Input.GetAxis("Kick"));
 		}

@@ -121,8 +121,8 @@ public class snowman : MonoBehaviour
 			return;
 		}
         // Force comes from the snowman's own velocity, so a standing kicker does not move the
-        // ball; force_factor is ignored.
-        _ball.rigidbody2D.AddForce(rigidbody2D.velocity * _kick_force);
+        // ball; force_factor scales it.
+        _ball.rigidbody2D.AddForce(rigidbody2D.velocity * _kick_force * force_factor);
         _ball.SendMessage("kicked");
 
 		// One second cooldown between kicks.
