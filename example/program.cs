@@ -9,9 +9,8 @@ using UnityEngine.UI;
 public class program
 {
     // what the match scene holds, for the screen line and the tests
-    public static game _game;
     public static ball _ball;
-    public static goal[] _goals;
+    static goal[] _goals;
     public static snowman[] _team_r;
     public static snowman[] _team_b;
     public static Text _text_goals;
@@ -80,18 +79,18 @@ public class program
 
     static void build_title()
     {
-        new GameObject("title").AddComponent<title_screen>();
+        new GameObject().AddComponent<title_screen>();
     }
 
     static void build_match()
     {
-        GameObject field=new GameObject("game");
-        _game=field.AddComponent<game>();
+        GameObject field=new GameObject();
+        game match=field.AddComponent<game>();
         ai_manager ai=field.AddComponent<ai_manager>();
         // goal 0 on the right is the one the red team attacks
         _goals=new goal[] { make_goal(field, 0, 10.0f), make_goal(field, 1, -10.0f) };
 
-        GameObject ball_object=new GameObject("ball");
+        GameObject ball_object=new GameObject();
         ball_object.tag="TheBall";
         Rigidbody2D body=ball_object.AddComponent<Rigidbody2D>();
         // a kick at running speed carries the ball about four units
@@ -102,10 +101,10 @@ public class program
         _ball=ball_object.AddComponent<ball>();
         _ball._kick_sounds=new AudioClip[] { new AudioClip() };
 
-        _game._ball=_ball;
-        _game._ball_start=new GameObject("ball_start").transform;
-        _game._text_goals_t=make_text(out _text_goals);
-        _game._text_time_t=make_text(out _text_time);
+        match._ball=_ball;
+        match._ball_start=new GameObject().transform;
+        match._text_goals_t=make_text(out _text_goals);
+        match._text_time_t=make_text(out _text_time);
 
         _team_r=new snowman[] { make_snowman(-3, 0, 0), make_snowman(-5, 3, 0), make_snowman(-5, -3, 0) };
         _team_r[0]._is_player=true;
@@ -116,16 +115,16 @@ public class program
         ai._ball=ball_object.transform;
     }
 
-    static Transform make_child(GameObject parent, string name)
+    static Transform make_child(GameObject parent)
     {
-        Transform t=new GameObject(name).transform;
+        Transform t=new GameObject().transform;
         t.parent=parent.transform;
         return t;
     }
 
     static goal make_goal(GameObject field, int position, float x)
     {
-        Transform t=make_child(field, "goal");
+        Transform t=make_child(field);
         t.localPosition=new Vector3(x, 0, 0);
         CircleCollider2D trigger=t.gameObject.AddComponent<CircleCollider2D>();
         trigger.isTrigger=true;
@@ -137,24 +136,24 @@ public class program
 
     static RectTransform make_text(out Text text)
     {
-        GameObject o=new GameObject("text");
+        GameObject o=new GameObject();
         text=o.AddComponent<Text>();
         return o.AddComponent<RectTransform>();
     }
 
     static snowman make_snowman(float x, float y, int enemy_goal)
     {
-        GameObject o=new GameObject("snowman");
+        GameObject o=new GameObject();
         o.tag="Ballplayer";
         o.transform.localPosition=new Vector3(x, y, 0);
         o.AddComponent<Rigidbody2D>();
         o.AddComponent<CircleCollider2D>().radius=0.5f;
         snowman s=o.AddComponent<snowman>();
-        s._body=make_child(o, "body");
+        s._body=make_child(o);
         // blank placeholder sprites
         s._body.gameObject.AddComponent<SpriteRenderer>().sprite=new Sprite();
         s._walk_sprites=new Sprite[] { new Sprite(), new Sprite() };
-        s._feet=make_child(o, "feet");
+        s._feet=make_child(o);
         s._enemy_goal=_goals[enemy_goal].transform;
         s._own_goal=_goals[1-enemy_goal].transform;
         return s;

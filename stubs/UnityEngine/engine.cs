@@ -39,7 +39,6 @@ namespace UnityEngine
         public static Vector2 operator *(Vector2 a, float f) { return new Vector2(a.x*f, a.y*f); }
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x+b.x, a.y+b.y); }
         public static implicit operator Vector3(Vector2 a) { return new Vector3(a.x, a.y, 0); }
-        public static implicit operator Vector2(Vector3 a) { return new Vector2(a.x, a.y); }
     }
 
     public struct Vector3
@@ -109,14 +108,12 @@ namespace UnityEngine
 
     public class GameObject
     {
-        public string name;
         public string tag="Untagged";
         public Transform transform;
         internal List<Component> _components=new List<Component>();
 
-        public GameObject(string name)
+        public GameObject()
         {
-            this.name=name;
             transform=AddComponent<Transform>();
             Application._objects.Add(this);
         }
