@@ -86,10 +86,11 @@ public class game : MonoBehaviour
     private IEnumerator reset_ball()
     {
         // Gives a one second pause after a goal or restart before the ball returns to the centre.
+        bool ended_before=_game_ended;
         yield return new WaitForSeconds(1.0f);
 
-        // check for end game and reset if necessary
-        if(_game_ended==true)
+        // a new game only after a kick at full time, not when the clock ran out during a goal's pause
+        if(_game_ended==true && ended_before==true)
         {
             start_new_game();
         }
