@@ -140,7 +140,7 @@ public class game : MonoBehaviour
     void update_time_text()
     {
         // Example: with 270 seconds left the display shows 90, with 135 left it shows 45.
-        float t=_map_time(_game_time, _MAX_TIME, 0.0f, 90.0f, 0.0f);
+        float t=map_time(_game_time, _MAX_TIME, 0.0f, 90.0f, 0.0f);
 
         _text_time.text=t.ToString("00.00");
     }
@@ -148,7 +148,7 @@ public class game : MonoBehaviour
     /// <summary>
     /// Linear mapping; b must differ from a or this divides by zero.
     /// </summary>
-    float _map_time(float t, float a, float b, float c, float d)
+    float map_time(float t, float a, float b, float c, float d)
     {
         /* map value front old scope to new one
         old scope: <a,b>
