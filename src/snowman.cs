@@ -137,10 +137,10 @@ public class snowman : MonoBehaviour
 	public void lost_ball()
 	{
 		// Keeps the ball reference for 0.3 seconds so a kick just after contact ends still works.
-		StartCoroutine(lost_ball_());
+		StartCoroutine(lost_ball_wait());
 	}
 
-	private IEnumerator lost_ball_()
+	private IEnumerator lost_ball_wait()
 	{
 		yield return new WaitForSeconds(0.3f);
 
