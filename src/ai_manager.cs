@@ -78,13 +78,11 @@ public class ai_manager : MonoBehaviour
 			if(s._is_player) continue;
 
 			// choose player to move to ball
-			float tmp=0.0f;
+            float dst_to_ball = Vector3.Distance(_ball.transform.localPosition, p.localPosition);
 
-            tmp = Vector3.Distance(_ball.transform.localPosition, p.localPosition);
-
-            if(tmp < best_val)
+            if(dst_to_ball < best_val)
 			{
-				best_val=tmp;
+				best_val=dst_to_ball;
 				best_val_tra=p;
 			}
 		}
@@ -122,8 +120,8 @@ public class ai_manager : MonoBehaviour
 						else
 						{
 							// distance to team_man
-                            float tmp = Vector3.Distance(p.transform.localPosition, team_man.localPosition);
-							if(tmp < best_team_val)
+                            float dst_to_team_man = Vector3.Distance(p.transform.localPosition, team_man.localPosition);
+							if(dst_to_team_man < best_team_val)
 							{
                                 Vector3 dir_to_team_man = team_man.transform.localPosition-p.transform.localPosition;
 								// A positive dot product means the teammate lies on the goal side
@@ -131,7 +129,7 @@ public class ai_manager : MonoBehaviour
 								float dot = Vector3.Dot(dir_to_goal, dir_to_team_man);
 								if(dot > 0.0f)
 								{
-									best_team_val=tmp;
+									best_team_val=dst_to_team_man;
 									t_best_val_tra=team_man;
 								}
 							}
