@@ -61,7 +61,7 @@ public class snowman : MonoBehaviour
     public void reset()
     {
         // Only the position returns to start; velocity and ball reference are kept.
-        this.transform.localPosition=new Vector3(_start_pos.x, _start_pos.y, _start_pos.z);
+        this.transform.localPosition=_start_pos;
     }
 	
 	// Update is called once per frame
