@@ -223,8 +223,8 @@ public class snowman : MonoBehaviour
             float dist_to_goal = Vector3.Distance(_enemy_goal.transform.localPosition, transform.localPosition);
             // Dot product of two positions, not directions; its sign depends on where the field
             // origin lies.
-            bool ball_not_in_my_reach=(Vector3.Dot(md.ball.transform.localPosition, _own_goal.transform.localPosition) > 0.0f);
-		    if(dist_to_goal > 6.0f && ball_not_in_my_reach)
+            bool ball_on_own_side=(Vector3.Dot(md.ball.transform.localPosition, _own_goal.transform.localPosition) > 0.0f);
+		    if(dist_to_goal > 6.0f && ball_on_own_side)
 		    {
                 move_to_goal();
 		    }
@@ -256,15 +256,15 @@ public class snowman : MonoBehaviour
             float dist_to_ball = Vector3.Distance(md.ball.transform.localPosition, transform.localPosition);
             float dist_to_own_goal = Vector3.Distance(_own_goal.transform.localPosition, transform.localPosition);
 
-		    bool ball_in_my_reach=(Vector3.Dot(md.ball.transform.localPosition, _own_goal.transform.localPosition) > 0.0f);
+		    bool ball_on_own_side=(Vector3.Dot(md.ball.transform.localPosition, _own_goal.transform.localPosition) > 0.0f);
 
 		    // Falls back toward its own goal when far from it and the ball is on that side but not
 		    // close; otherwise keeps its velocity.
-		    if(dist_to_own_goal > 7.0f && ball_in_my_reach==true && dist_to_ball > 5.0f)
+		    if(dist_to_own_goal > 7.0f && ball_on_own_side==true && dist_to_ball > 5.0f)
 		    {
                 move_to_own_goal();
 		    }
-            else if(dist_to_ball < 5.0f && ball_in_my_reach==true)
+            else if(dist_to_ball < 5.0f && ball_on_own_side==true)
             {
                 move_to_ball(md.ball);
             }
