@@ -5,7 +5,7 @@ using Xunit;
 
 // Each test runs the example's own scenes through the stand-in engine's frame loop; the engine's state is
 // shared, so the tests stay in this one class and run one after the other.
-public class job_tests
+public class match_tests
 {
     static snowman player { get { return program._team_r[0]; } }
 
